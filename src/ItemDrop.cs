@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ItemDrop
+{
+    public const int min = 0;
+    public const int max = 100;
+    [Range(min, max)]
+    public int probablity;
+    public ItemType type;
+    public bool Spawn()
+    {
+        // Range(0,100) gives 0..99, so 0 still gives a 1% chance and 99 or more always spawns.
+        return Random.Range(min, max) <= probablity ? true : false;
+    }
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+// Attribute used to show the name of the variable only
+public class NameOnly : PropertyAttribute { }

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Each closed type T has its own static instance, so separate subclasses never share one.
+/// </summary>
+public class ScriptableSingleton<T> : ScriptableObject where T : Object {
+	protected static T instance;
+
+	#region METHODS / Public
+	public static bool Exists {
+		get {
+			return null != instance;
+		}
+	}
+
+	public static T I {
+		get {
+			return instance;
+		}
+	}
+	#endregion
+}
