@@ -71,6 +71,18 @@ public class Finder<F> : MonoBehaviour where F : Component
         }
         return null;
     }
+    public static T Get<T>() where T : Component
+    {
+        // The first registered object of type T, in registration order.
+        for (int i = 0; i < Objects.Count; i++)
+        {
+            if (Objects[i] is T)
+            {
+                return Objects[i] as T;
+            }
+        }
+        return null;
+    }
     public static T Find<T>() where T : Component
     {
         return FindObjectOfType<T>();

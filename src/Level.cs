@@ -73,7 +73,7 @@ public class Level : SceneObject
     /// <summary>
     /// Each setter writes its PlayerPrefs key straight away, so unlocked is saved first.
     /// </summary>
-    public void Save(bool unlocked, bool infinite, int stars, int score)
+    public void Save(bool unlocked = false, bool infinite = false, int stars = 0, int score = 0)
     {
         SetUnlocked(unlocked);
         SetStars(stars);

@@ -58,4 +58,26 @@ public partial class PoolValue {
         return CreateNewInstance<T>();
     }
 
+    /// <summary>
+    /// The first copy that is not active, or null when every copy is in use.
+    /// </summary>
+    private T GetFromList<T>() where T : Object
+    {
+        for (int i = 0; i < value.Count; i++)
+        {
+            if (!value[i].activeSelf)
+                return value[i] as T;
+        }
+        return null;
+    }
+
+    private T CreateNewInstance<T>() where T : Object
+    {
+        GameObject instance = Object.Instantiate(original, _transform) as GameObject;
+        instance.SetActive(false);
+        instance.transform.localPosition = Vector3.zero;
+        value.Add(instance);
+        return instance as T;
+    }
+
 }

@@ -18,5 +18,12 @@ public class ScriptableSingleton<T> : ScriptableObject where T : Object {
 			return instance;
 		}
 	}
+
+	/// <summary>
+	/// Sets an automatic instance.
+	/// </summary>
+	public virtual void SetInstance() {
+		instance = this as T;
+	}
 	#endregion
 }

@@ -136,6 +136,23 @@ public partial class WavePoolValue {
         if (!expand) return null;
         return CreateNewInstance<T>();
     }
+
+    private T GetFromList<T>() where T : UnityEngine.Object {
+        // The first copy that is not active, or null when every copy is in use.
+        for (int i = 0; i < value.Count; ++i) {
+            if (value[i].activeSelf) continue;
+            return value[i] as T;
+        }
+        return null;
+    }
+
+    private T CreateNewInstance<T>() where T : UnityEngine.Object {
+        GameObject gameObject = UnityEngine.Object.Instantiate(original, _transform) as GameObject;
+        gameObject.SetActive(false);
+        gameObject.transform.localPosition = Vector3.zero;
+        value.Add(gameObject);
+        return gameObject as T;
+    }
     #endregion
 }
 

@@ -118,6 +118,13 @@ public class WeaponPoolValue {
         return instance.GetComponent<T>();
     }
 
+    public T Get<T>() where T : Object {
+        if (null == instance)
+            Create();
+
+        return instance is T ? instance as T : instance.GetComponent<T>();
+    }
+
     public void Create() {
         // original must be a GameObject prefab, because the cast gives null for any other Object.
         instance = Object.Instantiate(original, transform) as GameObject;

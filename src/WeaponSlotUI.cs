@@ -36,7 +36,7 @@ public class WeaponSlotUI {
         get { return _indicator; }
     }
     
-    public void Set(Weapon weapon, bool active) {
+    public void Set(Weapon weapon, bool active = false) {
         _weapon = weapon;
 
         if (null == weapon)

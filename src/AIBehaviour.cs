@@ -1,0 +1,5 @@
+public enum AIBehaviour
+{
+    Shooter,
+    Explosive
+}

@@ -1,0 +1,6 @@
+public enum AIType
+{
+    Shooter,
+    Exploder,
+    Sweeper
+}

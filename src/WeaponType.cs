@@ -1,0 +1,6 @@
+public enum WeaponType
+{
+    Saw,
+    Firearm,
+    Throwable
+}

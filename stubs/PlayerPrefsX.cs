@@ -1,0 +1,15 @@
+// Stand-in for PlayerPrefsX, a third-party PlayerPrefs helper: booleans stored as int keys (1 or 0).
+using UnityEngine;
+
+public static class PlayerPrefsX
+{
+    public static bool GetBool(string name, bool defaultValue = false)
+    {
+        return PlayerPrefs.HasKey(name) ? PlayerPrefs.GetInt(name) == 1 : defaultValue;
+    }
+
+    public static void SetBool(string name, bool value)
+    {
+        PlayerPrefs.SetInt(name, value ? 1 : 0);
+    }
+}
