@@ -1,0 +1,5 @@
+// The example host's level scenes (written with the arena issue).
+static class Arena
+{
+    public static void Build() { }
+}
