@@ -58,7 +58,7 @@ namespace UnityEngine.UI
         public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp(value, 0f, 1f); } }
     }
 
-    public class Slider : MonoBehaviour
+    public class Slider : MonoBehaviour, IPointerDownHandler, IDragHandler
     {
         [SerializeField] float _minValue, _maxValue = 1f, _value;
         public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
@@ -75,6 +75,14 @@ namespace UnityEngine.UI
                 _value = v;
                 onValueChanged.Invoke(v);
             }
+        }
+
+        /// <summary>A press or drag sets the value from where the pointer is across the slider's width.</summary>
+        public void OnPointerDown(PointerEventData eventData) { OnDrag(eventData); }
+        public void OnDrag(PointerEventData eventData)
+        {
+            float width = ((RectTransform)transform).rect.width;
+            value = _minValue + (_maxValue - _minValue) * Mathf.Clamp((eventData.position.x - transform.position.x) / width + 0.5f, 0f, 1f);
         }
     }
 
