@@ -88,13 +88,6 @@ namespace UnityEngine
             for (int i = Mathf.RoundToInt(seconds / FrameTime); i > 0; i--) Frame();
         }
 
-        /// <summary>Sends a message with one argument (such as OnApplicationPause) to every live behaviour.</summary>
-        public static void Broadcast(string message, object argument)
-        {
-            foreach (MonoBehaviour b in behaviours.ToArray())
-                if (b.awoken && !b.destroyed) Call(b, message, argument);
-        }
-
         // ---- objects ----
 
         internal static void Register(GameObject g)
@@ -475,6 +468,7 @@ namespace UnityEngine
             builders.Clear();
             active = null; batch = null; building = null; fixedTime = 0;
             Time.timeScale = 1; Time.time = Time.unscaledTime = 0; Time.frameCount = 0;
+            Random.Reseed();
         }
     }
 
@@ -520,7 +514,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogFormat(string format, params object[] args) { Console.Error.WriteLine(format, args); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
@@ -552,8 +545,7 @@ namespace UnityEngine
                 if (part.Length != 3) continue;
                 string key = Uri.UnescapeDataString(part[1]), text = Uri.UnescapeDataString(part[2]);
                 if (part[0] == "int") values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-                else if (part[0] == "float") values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-                else values[key] = text;
+                else values[key] = float.Parse(text, CultureInfo.InvariantCulture);
             }
         }
 
@@ -561,7 +553,7 @@ namespace UnityEngine
         {
             if (file == null) return;
             File.WriteAllLines(file, values.Select(p =>
-                (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Uri.EscapeDataString(p.Key) + "\t"
+                (p.Value is int ? "int" : "float") + "\t" + Uri.EscapeDataString(p.Key) + "\t"
                 + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
         }
 
@@ -571,10 +563,8 @@ namespace UnityEngine
         public static void DeleteAll() { values.Clear(); Write(); }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
     }
 }
 
@@ -589,7 +579,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data == null ? null : data.name; } }
         public bool isLoaded { get { return data != null && Engine.loaded.Contains(data); } }
-        public bool IsValid() { return data != null; }
         public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
         public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object other) { return other is Scene s && s.data == data; }

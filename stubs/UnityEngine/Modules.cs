@@ -169,10 +169,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public Vector3[] positions { get; private set; } = new Vector3[0];
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public void SetPositions(Vector3[] positions) { this.positions = (Vector3[])positions.Clone(); }
+        public void SetPositions(Vector3[] positions) { }
     }
 
     public class ParticleSystem : Component

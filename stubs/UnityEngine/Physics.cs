@@ -77,7 +77,6 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get { return _mass; } set { _mass = value; } }
         public float drag { get { return _drag; } set { _drag = value; } }
         public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
         public bool isKinematic { get { return _isKinematic; } set { _isKinematic = value; } }
@@ -108,7 +107,7 @@ namespace UnityEngine
     {
         static readonly bool[,] ignored = new bool[32, 32];
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         /// <summary>The layer collision matrix: triggers and nothing else honour it here.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)

@@ -63,7 +63,6 @@ namespace UnityEngine.UI
         [SerializeField] float _minValue, _maxValue = 1f, _value;
         public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
 
-        public float minValue { get { return _minValue; } set { _minValue = value; _value = Mathf.Clamp(_value, _minValue, _maxValue); } }
         public float maxValue { get { return _maxValue; } set { _maxValue = value; _value = Mathf.Clamp(_value, _minValue, _maxValue); } }
         public float value
         {
