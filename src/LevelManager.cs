@@ -72,8 +72,9 @@ public class LevelManager : Finder<LevelManager>
             SceneManager.ActiveLevel.SetScore(score);
         }
         SceneManager.ActiveLevel.SetInfinite(true);
-        // Unlocks the next level; once the last level is done, next keeps its default 0.
-        SceneManager.level[next].Save(true, false, 0, 0);
+        // Unlocks the next level; after the last level, end is set and there is no next to unlock.
+        if (end == null)
+            SceneManager.level[next].Save(true, false, 0, 0);
         gameplayUI.Result(true);
     }
     public void SetStars()

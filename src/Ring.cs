@@ -71,8 +71,8 @@ public class Ring {
 			n = Mathf.Max(other.outter, outter);
 			outter = n;
 			limitInner = Mathf.Min(inner, outter);
-			// Outside: inner is forced equal to outter, so this ring ends up with no width.
-			n2 = Mathf.Max(outter, limitInner);
+			// Outside: inner is kept at or beyond the other ring's outter.
+			n2 = Mathf.Max(other.outter, limitInner);
 			inner = n2;
 		}
 	}
