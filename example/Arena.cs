@@ -291,10 +291,11 @@ static class Arena
     {
         GameObject canvas = Host.UI("Gameplay UI", parent, typeof(GameplayUI), typeof(Animator));
         Transform c = canvas.transform;
-        Transform main = Host.UI("Main Panel", c, typeof(MobileControlRig)).transform;
-        Joystick left = Stick<Joystick>("JoystickLeft", main, 150);
-        JoystickButton right = Stick<JoystickButton>("JoystickRight", main, 850);
-        ButtonUI throwButton = Host.Button("Throw", main);
+        Transform main = Host.UI("Main Panel", c).transform;
+        Transform controls = Host.UI("Controls", main, typeof(MobileControlRig)).transform;
+        Joystick left = Stick<Joystick>("JoystickLeft", controls, 150);
+        JoystickButton right = Stick<JoystickButton>("JoystickRight", controls, 850);
+        ButtonUI throwButton = Host.Button("Throw", controls);
         throwButton.tag = Tags.ThrowButton;
         Slider health = Host.Bar("Health", main, 100, 100);
         health.tag = Tags.PlayerHealthSlider;

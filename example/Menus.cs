@@ -30,7 +30,7 @@ static class Menus
 
     static Level Level(string name, string title)
     {
-        return Named(new Level(), name, Host.Sound("Arena Music", 120f)).Set("_title", title).Set("_sprite", Host.Art(name));
+        return Named(new Level(), name, Host.Sound(name + " Music", 120f)).Set("_title", title).Set("_sprite", Host.Art(name));
     }
 
     static GameObject LoadingScreen()

@@ -37,11 +37,12 @@ public class Level : SceneObject
     }
 
     /// <summary>
-    /// Infinite is not read back here; missing keys load as the PlayerPrefs defaults.
+    /// Missing keys load as the PlayerPrefs defaults.
     /// </summary>
     public void LoadData()
     {
         _unlocked = PlayerPrefsX.GetBool(unlockedKey);
+        _infinite = PlayerPrefsX.GetBool(infiniteKey);
         stars = PlayerPrefs.GetInt(starsKey);
         score = PlayerPrefs.GetInt(scoreKey);
     }
