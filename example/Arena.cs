@@ -266,11 +266,11 @@ static class Arena
         BoxCollider box = enemy.GetComponent<BoxCollider>();
         box.center = Vector3.up;
         box.size = new Vector3(1, 2, 1);
-        enemy.GetComponent<NavMeshAgent>().speed = shoots ? 2.5f : 3.5f;
+        enemy.GetComponent<NavMeshAgent>().speed = sweep ? 1f : shoots ? 2.5f : 3.5f;
         Host.Node(name + " Model", enemy.transform, typeof(Animator));
         enemy.GetComponent<AI>().Set("_type", type).Set("behaviour", behaviour).Set("health", health).Set("sweep", sweep)
-            .Set("attackInterval", 1f).Set("inaccuracy", 0.1f).Set("aggroTime", 5f)
-            .Set("normalSightRange", Ring(15, shoots ? 3 : 0)).Set("unsightRange", Ring(6)).Set("fallbackRange", Ring(shoots ? 4 : 0)).Set("attackRange", Ring(shoots ? 8 : 1.5f))
+            .Set("attackInterval", 1f).Set("inaccuracy", 0.1f).Set("aggroTime", 8f)
+            .Set("normalSightRange", Ring(15, shoots && !sweep ? 3 : 0)).Set("unsightRange", Ring(6)).Set("fallbackRange", Ring(shoots ? 4 : 0)).Set("attackRange", Ring(shoots ? 8 : 1.5f))
             .Set("explosion", Blast(30, 5, 5))
             .Set("itemDrops", new[] { Drop(ItemType.Ammo, 30), Drop(ItemType.ThrowableAmmo, 20), Drop(ItemType.Health, 20) })
             .Set("audioExplosionClip", Host.Sound("Explosion", 1.5f)).Set("audioDeathClip", Host.Sound("Enemy Death", 1f));
