@@ -108,7 +108,7 @@ static class Arena
 
     static GameObject Player()
     {
-        GameObject player = Body("Player", null, Vector3.zero, PlayerLayer, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Player));
+        GameObject player = Body("Player", null, new Vector3(0, 0, 20), PlayerLayer, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Player));
         player.tag = "Player";
         Rigidbody body = player.GetComponent<Rigidbody>();
         body.useGravity = false;

@@ -12,6 +12,8 @@ public class JobsA
 
     static Vector Pos(List<string> screen, string name) { return HostRun.Positions(screen, name).Single(); }
 
+    static string Facing(List<string> screen, string name) { return screen.Single(l => l.StartsWith("Object " + name + " at")).Split(" facing ")[1]; }
+
     static int Health(List<string> screen) { return int.Parse(HostRun.Value(screen, "Slider Health").Split('/')[0]); }
 
     static bool Has(List<string> screen, string start) { return screen.Any(l => l.StartsWith(start)); }
@@ -156,7 +158,7 @@ public class JobsA
     {
         using HostRun run = new HostRun();
         List<string> s = run.StartLevel();
-        Shows(s, "Scenes: Arena 1", "Object Player at (0.00, 0.00, 0.00)", "Camera Main Camera at (0.00, 12.00, 7.00)",
+        Shows(s, "Scenes: Arena 1", "Object Player at (0.00, 0.00, 0.00) facing 0", "Camera Main Camera at (0.00, 12.00, 7.00)",
             "Text Message: Wave incoming!", "Sound: Wave Incoming", "Text Wave: Wave 1/2", "Text Monsters: Monsters 6", "Text Grenades: 3",
             "Slider Health: 100/100", "Image Icon 1: Katana" + Full, "Image Icon 2: Handgun" + Full, "Image Icon 3: Launcher" + Full, "Text Ammo 3: 5");
         Assert.False(Has(s, "Object Player Spawn Marker") || Has(s, "Object Camera Spawn Marker"));
@@ -294,6 +296,7 @@ public class JobsA
             s = run.Show(HostRun.Aim(sweeper - Pos(s, "Player")).Replace("Right", "Left"), "wait 0.1");
         s = run.Show("up JoystickLeft", "wait 3");
         Assert.True((Pos(s, "Sweeper(Clone)") - sweeper).Length < 0.01, "unhurt, it stays");
+        Assert.NotEqual(Facing(s, "Sweeper(Clone)"), Facing(run.Show("wait 0.5"), "Sweeper(Clone)")); // and turns, looking around
         Vector me = Pos(s, "Player");
         int health = Health(s);
         run.Send(HostRun.Aim(sweeper - me), "wait 0.3", "up JoystickRight"); // one shot, after the turn

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal sealed class SceneData { public string name; }
         sealed class Load { public string name; public LoadSceneMode mode; public AsyncOperation operation; }
 
-        public const float FrameTime = 1f / 30f;
+        const float FrameTime = 1f / 30f;
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();

@@ -11,7 +11,7 @@ namespace UnityEngine
 
     /// <summary>An event the host attaches in place of a clip: run seconds after a trigger, or every seconds while a float is above zero.</summary>
     [Serializable]
-    public sealed class AnimatorEvent
+    internal sealed class AnimatorEvent
     {
         [SerializeField] internal int id;
         [SerializeField] internal float seconds;
