@@ -338,13 +338,6 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent)
         {
-            if (original is ScriptableObject)
-            {
-                Object asset = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, asset, original.GetType(), new Dictionary<Object, Object>());
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
             GameObject source = original is Component c ? c.gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<GameObject> outer = batch;
