@@ -28,7 +28,7 @@ sealed class HostRun : IDisposable
 
     public HostRun(string folder = null)
     {
-        Folder = folder ?? Directory.CreateDirectory(Path.Combine(root, Guid.NewGuid().ToString("N"))).FullName;
+        Folder = folder ?? NewFolder();
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
         {
             WorkingDirectory = Folder,
@@ -40,6 +40,9 @@ sealed class HostRun : IDisposable
         process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
         process.BeginErrorReadLine();
     }
+
+    /// <summary>A fresh folder for a run (or for prefs written before one).</summary>
+    public static string NewFolder() { return Directory.CreateDirectory(Path.Combine(root, Guid.NewGuid().ToString("N"))).FullName; }
 
     /// <summary>Sends the commands and returns the lines printed until they are done.</summary>
     public List<string> Send(params string[] commands)
@@ -61,21 +64,34 @@ sealed class HostRun : IDisposable
             "wait 1.5", "tap Skip", "tap Skip", "wait 1");
     }
 
-    /// <summary>Holds the handgun's fire on the nearest enemy until the results open; returns that screen.</summary>
+    /// <summary>Holds fire on the nearest enemy of the kinds (all if none) until done; returns every screen seen.</summary>
+    public List<List<string>> Hunt(Func<List<string>, bool> done, string wait, params string[] kinds)
+    {
+        List<List<string>> seen = new List<List<string>>();
+        for (int i = 0; i < 500; i++)
+        {
+            List<string> screen = Show();
+            seen.Add(screen);
+            if (done(screen)) { Send("up JoystickRight"); return seen; }
+            Vector me = Positions(screen, "Player").Single();
+            List<Vector> foes = Foes(screen, kinds);
+            Send("up JoystickRight", foes.Count == 0 ? "wait 0" : Aim(foes.OrderBy(f => (f - me).Length).First() - me), "wait " + wait);
+        }
+        throw new Exception("the hunt did not end");
+    }
+
+    /// <summary>Fires the handgun at the nearest enemy until the results open; returns that screen.</summary>
     public List<string> Fight()
     {
         Send("tap Slot 2");
-        for (int i = 0; i < 400; i++)
-        {
-            List<string> screen = Show();
-            if (screen.Any(l => l.StartsWith("Text Result:"))) { Send("up JoystickRight"); return screen; }
-            Vector me = Positions(screen, "Player").Single();
-            Vector[] foes = new[] { "Shooter", "Exploder", "Sweeper" }.SelectMany(n => Positions(screen, n + "(Clone)")).ToArray();
-            if (foes.Length == 0) { Send("up JoystickRight", "wait 0.5"); continue; }
-            Vector foe = foes.OrderBy(f => (f - me).Length).First();
-            Send("up JoystickRight", Aim(foe - me), "wait 0.3");
-        }
-        throw new Exception("no result after the fight");
+        return Hunt(s => Has(s, "Text Result:"), "0.3").Last();
+    }
+
+    public static bool Has(IEnumerable<string> screen, string start) { return screen.Any(l => l.StartsWith(start)); }
+
+    public static List<Vector> Foes(IEnumerable<string> screen, params string[] kinds)
+    {
+        return (kinds.Length > 0 ? kinds : new[] { "Shooter", "Exploder", "Sweeper" }).SelectMany(k => Positions(screen, k + "(Clone)")).ToList();
     }
 
     /// <summary>The right stick's drag that turns the player toward a world direction (screen up is -z, right is -x).</summary>

@@ -16,37 +16,14 @@ public class JobsA
 
     static int Health(List<string> screen) { return int.Parse(HostRun.Value(screen, "Slider Health").Split('/')[0]); }
 
-    static bool Has(List<string> screen, string start) { return screen.Any(l => l.StartsWith(start)); }
-
     static void Shows(List<string> screen, params string[] lines) { foreach (string line in lines) Assert.Contains(line, screen); }
-
-    static List<Vector> Foes(List<string> screen, params string[] kinds)
-    {
-        return (kinds.Length > 0 ? kinds : new[] { "Shooter", "Exploder", "Sweeper" }).SelectMany(k => HostRun.Positions(screen, k + "(Clone)")).ToList();
-    }
 
     /// <summary>Adds lines "type key value" to the folder's prefs (a new folder if null), as the host keeps them.</summary>
     static string Prefs(string folder, params string[] lines)
     {
-        folder = folder ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "arena-" + Guid.NewGuid().ToString("N"))).FullName;
+        folder = folder ?? HostRun.NewFolder();
         File.AppendAllLines(Path.Combine(folder, "game.prefs"), lines.Select(l => l.Replace(' ', '\t')));
         return folder;
-    }
-
-    /// <summary>Holds fire on the nearest enemy of the kinds (all if none) until done; returns every screen seen.</summary>
-    static List<List<string>> Hunt(HostRun run, Func<List<string>, bool> done, string wait, params string[] kinds)
-    {
-        List<List<string>> seen = new List<List<string>>();
-        for (int i = 0; i < 500; i++)
-        {
-            List<string> screen = run.Show();
-            seen.Add(screen);
-            if (done(screen)) { run.Send("up JoystickRight"); return seen; }
-            Vector me = Pos(screen, "Player");
-            List<Vector> foes = Foes(screen, kinds);
-            run.Send("up JoystickRight", foes.Count == 0 ? "wait 0" : HostRun.Aim(foes.OrderBy(f => (f - me).Length).First() - me), "wait " + wait);
-        }
-        throw new Exception("the hunt did not end");
     }
 
     [Fact]
@@ -58,7 +35,7 @@ public class JobsA
         {
             List<string> menu = first.Show();
             Shows(menu, "Scenes: Main Menu", "Music: Menu Music (volume 1.00)");
-            Assert.False(Has(menu, "Image Loading Screen"));
+            Assert.False(HostRun.Has(menu, "Image Loading Screen"));
             Assert.Contains("Text Loading Message: Loading...", first.Show("tap Play"));
             Shows(first.Show("wait 0.5"), "Text Level Title: The Yard", "Image Star 1: Star Outline" + Full); // another version: wiped
         }
@@ -66,7 +43,7 @@ public class JobsA
         Prefs(folder, progress.Append("float VersionKey 2.2").ToArray());
         using HostRun run = new HostRun(folder);
         List<string> s = run.Show("tap Play", "wait 0.5");
-        Assert.True(s.Contains("Text Level Title: The Docks") && !Has(s, "Image Lockpad"), "the game's version: kept");
+        Assert.True(s.Contains("Text Level Title: The Docks") && !HostRun.Has(s, "Image Lockpad"), "the game's version: kept");
     }
 
     [Fact]
@@ -74,9 +51,9 @@ public class JobsA
     {
         using HostRun run = new HostRun();
         List<string> s = run.Show();
-        Assert.True(s.Contains("Toggle Sound Toggle: on") && Has(s, "Image Sound On:") && !Has(s, "Image Sound Off:"));
+        Assert.True(s.Contains("Toggle Sound Toggle: on") && HostRun.Has(s, "Image Sound On:") && !HostRun.Has(s, "Image Sound Off:"));
         s = run.Show("tap Sound Toggle");
-        Assert.True(s.Contains("Toggle Sound Toggle: off") && Has(s, "Image Sound Off:") && !Has(s, "Image Sound On:"));
+        Assert.True(s.Contains("Toggle Sound Toggle: off") && HostRun.Has(s, "Image Sound Off:") && !HostRun.Has(s, "Image Sound On:"));
         s = run.Show("tap Start", "wait 1.1");
         Assert.InRange(int.Parse(HostRun.Value(s, "Particles Intro Particles").Replace("emitting ", "")), 30, 49);
         Assert.False(s.Contains("Camera Menu Camera at (0.00, 1.00, -10.00)"), "shaking");
@@ -84,7 +61,7 @@ public class JobsA
         Assert.Contains("Camera Menu Camera at (0.00, 1.00, -10.00)", run.Show("wait 1"));
         Assert.Contains("Text Loading Message: Loading...", run.Show("tap Play"));
         s = run.Show("wait 0.1");
-        Assert.True(s.Contains("Scenes: Level Select") && !Has(s, "Text Loading Message"));
+        Assert.True(s.Contains("Scenes: Level Select") && !HostRun.Has(s, "Text Loading Message"));
     }
 
     [Fact]
@@ -97,10 +74,10 @@ public class JobsA
             List<string> s = first.Show("tap Play", "wait 0.5");
             Shows(s, "Text Level Title: The Yard", "Text Best Score: Best Score: 0", "Image Level Image: Arena 1" + Full,
                 "Image Star 1: Star Outline" + Full, "Image Star 3: Star Outline" + Full);
-            Assert.False(Has(s, "Image Lockpad"));
+            Assert.False(HostRun.Has(s, "Image Lockpad"));
             Assert.Contains("Text Level Title: The Yard", first.Show("tap Left"));
             s = first.Show("tap Right");
-            Assert.True(s.Contains("Text Level Title: The Docks") && Has(s, "Image Lockpad: Lockpad"));
+            Assert.True(s.Contains("Text Level Title: The Docks") && HostRun.Has(s, "Image Lockpad: Lockpad"));
             Assert.Contains("Text Level Title: The Docks", first.Show("tap Right"));
             Assert.Contains("Scenes: Level Select", first.Show("tap Level", "wait 1")); // locked
             Assert.Contains("Scenes: Main Menu", first.Show("tap Main Menu", "wait 0.5"));
@@ -108,7 +85,7 @@ public class JobsA
         Prefs(folder, "int Arena%201score 120", "int Arena%201stars 2");
         using HostRun run = new HostRun(folder);
         Shows(run.Show("tap Play", "wait 0.5"), "Text Best Score: Best Score: 120", "Image Star 2: Star" + Full, "Image Star 3: Star Outline" + Full);
-        Assert.True(Has(run.Show("tap Right"), "Image Lockpad: Lockpad"));
+        Assert.True(HostRun.Has(run.Show("tap Right"), "Image Lockpad: Lockpad"));
     }
 
     [Fact]
@@ -124,13 +101,13 @@ public class JobsA
         }
         using HostRun run = new HostRun(folder); // a later start remembers the win
         List<string> s = run.Show("tap Play", "wait 0.5");
-        Assert.True(s.Contains("Text Level Title: The Docks") && !Has(s, "Button Normal") && !Has(s, "Button Endless") && !Has(s, "Image Lockpad"));
+        Assert.True(s.Contains("Text Level Title: The Docks") && !HostRun.Has(s, "Button Normal") && !HostRun.Has(s, "Button Endless") && !HostRun.Has(s, "Image Lockpad"));
         s = run.Show("tap Left");
-        Assert.True(s.Contains("Text Level Title: The Yard") && Has(s, "Button Normal") && Has(s, "Button Endless"));
+        Assert.True(s.Contains("Text Level Title: The Yard") && HostRun.Has(s, "Button Normal") && HostRun.Has(s, "Button Endless"));
         Shows(run.Show("tap Endless", "wait 1"), "Scenes: Arena 1", "Text Wave: Wave 1/", "Image Endless Wave: Infinity" + Full);
         s = run.Show("tap Pause", "tap Level Select", "wait 1", "tap Left", "tap Normal", "wait 1");
         Shows(s, "Scenes: Arena 1", "Text Wave: Wave 1/2", "Text Monsters: Monsters 6");
-        Assert.False(Has(s, "Image Endless Wave"));
+        Assert.False(HostRun.Has(s, "Image Endless Wave"));
     }
 
     [Fact]
@@ -161,7 +138,7 @@ public class JobsA
         Shows(s, "Scenes: Arena 1", "Object Player at (0.00, 0.00, 0.00) facing 0", "Camera Main Camera at (0.00, 12.00, 7.00)",
             "Text Message: Wave incoming!", "Sound: Wave Incoming", "Text Wave: Wave 1/2", "Text Monsters: Monsters 6", "Text Grenades: 3",
             "Slider Health: 100/100", "Image Icon 1: Katana" + Full, "Image Icon 2: Handgun" + Full, "Image Icon 3: Launcher" + Full, "Text Ammo 3: 5");
-        Assert.False(Has(s, "Object Player Spawn Marker") || Has(s, "Object Camera Spawn Marker"));
+        Assert.False(HostRun.Has(s, "Object Player Spawn Marker") || HostRun.Has(s, "Object Camera Spawn Marker"));
     }
 
     [Fact]
@@ -189,13 +166,13 @@ public class JobsA
         using HostRun run = new HostRun();
         run.StartLevel();
         List<string> s = run.Show("tap Slot 1", "drag JoystickLeft 0 -50", "wait 0.7", "up JoystickLeft");
-        Assert.True(Has(s, "Object Crate at") && Pos(s, "Player").Z > 2.5);
+        Assert.True(HostRun.Has(s, "Object Crate at") && Pos(s, "Player").Z > 2.5);
         s = run.Show("drag JoystickRight 0 -50", "wait 0.5", "up JoystickRight");
-        Assert.True(s.Contains("Sound: Slash") && !Has(s, "Object Crate at"), "the katana's swing cuts the crate");
+        Assert.True(s.Contains("Sound: Slash") && !HostRun.Has(s, "Object Crate at"), "the katana's swing cuts the crate");
         run.Send("tap Slot 2");
-        Hunt(run, x => HostRun.Value(x, "Text Monsters") == "Monsters 5", "0.3"); // the handgun's rays kill
+        run.Hunt(x => HostRun.Value(x, "Text Monsters") == "Monsters 5", "0.3"); // the handgun's rays kill
         s = run.Show("tap Slot 3", "drag JoystickRight 0 50", "wait 0.1", "up JoystickRight");
-        Assert.True(s.Contains("Text Ammo 3: 4") && Has(s, "Object Rocket(Clone)"));
+        Assert.True(s.Contains("Text Ammo 3: 4") && HostRun.Has(s, "Object Rocket(Clone)"));
         Assert.Contains(Enumerable.Range(0, 15).Select(i => run.Show("wait 0.1")), // the rocket blows up away from the player
             x => HostRun.Positions(x, "Explosion(Clone)").Any(e => (e - Pos(x, "Player")).Length > 3));
     }
@@ -209,7 +186,7 @@ public class JobsA
         {
             if (tap != "") s = run.Show(tap);
             Assert.Equal(new[] { "Image Ring " + ring + ": Ring" + Full }, s.Where(l => l.StartsWith("Image Ring")));
-            Assert.Equal(new[] { weapon }, new[] { "Katana", "Handgun", "Launcher" }.Where(w => Has(s, "Object " + w + "(Clone)")));
+            Assert.Equal(new[] { weapon }, new[] { "Katana", "Handgun", "Launcher" }.Where(w => HostRun.Has(s, "Object " + w + "(Clone)")));
             Assert.Equal(new[] { "Text Ammo 3: 5" }, s.Where(l => l.StartsWith("Text Ammo")));
         }
     }
@@ -220,14 +197,14 @@ public class JobsA
         using HostRun run = new HostRun();
         run.StartLevel();
         List<string> s = run.Show("drag JoystickLeft -50 0", "wait 0.8", "up JoystickLeft", "tap Slot 2");
-        Assert.True(!Has(s, "Object Minigun Pickup") && s.Contains("Image Icon 3: Minigun" + Full));
+        Assert.True(!HostRun.Has(s, "Object Minigun Pickup") && s.Contains("Image Icon 3: Minigun" + Full));
         Assert.Equal(new[] { "Image Ring 3: Ring" + Full }, s.Where(l => l.StartsWith("Image Ring"))); // switching locked
-        Assert.True(Has(s, "Object Minigun(Clone)") && !Has(s, "Object Handgun(Clone)") && !Has(s, "Text Ammo 3"));
+        Assert.True(HostRun.Has(s, "Object Minigun(Clone)") && !HostRun.Has(s, "Object Handgun(Clone)") && !HostRun.Has(s, "Text Ammo 3"));
         Assert.Matches(@"^9\.[5-9]\d?/10$", HostRun.Value(s, "Slider Timer 3"));
         Assert.Matches(@"^7\.[5-9]\d?/10$", HostRun.Value(run.Show("wait 2"), "Slider Timer 3"));
-        s = Hunt(run, x => !Has(x, "Slider Timer 3"), "0.3", "Shooter").Last(); // the sweeper is spared: no victory yet
+        s = run.Hunt(x => !HostRun.Has(x, "Slider Timer 3"), "0.3", "Shooter").Last(); // the sweeper is spared: no victory yet
         Shows(s, "Image Icon 3: Launcher" + Full, "Text Ammo 3: 5");
-        Assert.True(Has(s, "Object Launcher(Clone)") && !Has(s, "Object Minigun(Clone)"));
+        Assert.True(HostRun.Has(s, "Object Launcher(Clone)") && !HostRun.Has(s, "Object Minigun(Clone)"));
         Assert.Contains("Image Ring 2: Ring" + Full, run.Show("tap Slot 2"));
     }
 
@@ -242,11 +219,11 @@ public class JobsA
         Assert.DoesNotContain("RGBA", run.Show("wait 0.25").Single(l => l.StartsWith("Object Grenade(Clone)"))); // then white
         Vector grenade = Pos(run.Show("wait 0.9"), "Grenade(Clone)"); // not yet exploded
         s = run.Show("wait 0.4");
-        Assert.True(s.Contains("Sound: Grenade Blast") && !Has(s, "Object Grenade(Clone)") && (Pos(s, "Explosion(Clone)") - grenade).Length < 1.5);
-        Assert.False(Has(s, "Object Crate at"), "the blast destroys the crate beside it");
+        Assert.True(s.Contains("Sound: Grenade Blast") && !HostRun.Has(s, "Object Grenade(Clone)") && (Pos(s, "Explosion(Clone)") - grenade).Length < 1.5);
+        Assert.False(HostRun.Has(s, "Object Crate at"), "the blast destroys the crate beside it");
         Assert.Contains("Text Grenades: 0", run.Show("tap Slot 1", "drag JoystickRight 0 50", "wait 0.1", "up JoystickRight", "tap Throw", "wait 1.1", "tap Throw", "wait 2.5"));
         s = run.Show("tap Throw", "wait 0.1");
-        Assert.True(s.Contains("Text Grenades: 0") && !Has(s, "Sound: Throw") && !Has(s, "Object Grenade(Clone)"), "none thrown at 0");
+        Assert.True(s.Contains("Text Grenades: 0") && !HostRun.Has(s, "Sound: Throw") && !HostRun.Has(s, "Object Grenade(Clone)"), "none thrown at 0");
     }
 
     [Fact]
@@ -256,10 +233,10 @@ public class JobsA
         run.StartLevel();
         run.Send("tap Slot 2");
         int n = -1; // wave 2's sweeper is spared, on its spawner, until the others of wave 2 are out
-        List<List<string>> seen = Hunt(run, x => Has(x, "Object Sweeper(Clone)") && ++n > 40 && Foes(x).Count == 1, "0.1", "Shooter", "Exploder");
-        seen.AddRange(Hunt(run, x => Has(x, "Text Result:"), "0.1"));
+        List<List<string>> seen = run.Hunt(x => HostRun.Has(x, "Object Sweeper(Clone)") && ++n > 40 && HostRun.Foes(x).Count == 1, "0.1", "Shooter", "Exploder");
+        seen.AddRange(run.Hunt(x => HostRun.Has(x, "Text Result:"), "0.1"));
         Assert.Contains("Text Result: Victory!", seen.Last());
-        List<List<Vector>> spawned = seen.Skip(1).Select(x => Foes(x)).Where((f, i) => f.Count > Foes(seen[i]).Count).ToList();
+        List<List<Vector>> spawned = seen.Skip(1).Select(x => HostRun.Foes(x)).Where((f, i) => f.Count > HostRun.Foes(seen[i]).Count).ToList();
         Assert.True(spawned.Count >= 3);
         foreach (List<Vector> foes in spawned)
         {
@@ -281,16 +258,16 @@ public class JobsA
         List<double> near = seen.Select(x => HostRun.Positions(x, "Shooter(Clone)").Select(p => (p - Pos(x, "Player")).Length).DefaultIfEmpty(99).Min()).ToList();
         Assert.True(near.First(d => d < 99) > 10 && near.Min() < 8, "shooters chase");
         Assert.True(near.Min() > 2 && near.Skip(near.IndexOf(near.Min())).Max() > near.Min() + 0.3, "and keep their distance");
-        Assert.Contains(seen, x => Has(x, "Object Bullet(Clone)") && x.Contains("Sound: Enemy Shot"));
+        Assert.Contains(seen, x => HostRun.Has(x, "Object Bullet(Clone)") && x.Contains("Sound: Enemy Shot"));
         Assert.Contains(seen, x => Health(x) == 95); // a shooter's bullet
         List<string> last = seen.Last(), before = seen[seen.Count - 2];
         Assert.True((Pos(last, "Explosion(Clone)") - Pos(last, "Player")).Length < 2.5, "the exploder blows up beside the player");
         Assert.True(Health(before) - Health(run.Show("wait 0.3")) >= 30, "and hurts");
-        Assert.True(Has(before, "Object Exploder(Clone)") && !Has(last, "Object Exploder(Clone)"));
+        Assert.True(HostRun.Has(before, "Object Exploder(Clone)") && !HostRun.Has(last, "Object Exploder(Clone)"));
         // wave 2's sweeper turns on the spot until hurt, then comes for the player
         run.Send("tap Slot 2");
         int n = -1;
-        List<string> s = Hunt(run, x => Has(x, "Object Sweeper(Clone)") && ++n > 12 && Foes(x).Count == 1, "0.3", "Shooter", "Exploder").Last();
+        List<string> s = run.Hunt(x => HostRun.Has(x, "Object Sweeper(Clone)") && ++n > 12 && HostRun.Foes(x).Count == 1, "0.3", "Shooter", "Exploder").Last();
         Vector sweeper = Pos(s, "Sweeper(Clone)");
         for (int i = 0; i < 40 && (sweeper - Pos(s, "Player")).Length > 5.5; i++)
             s = run.Show(HostRun.Aim(sweeper - Pos(s, "Player")).Replace("Right", "Left"), "wait 0.1");

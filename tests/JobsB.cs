@@ -9,9 +9,7 @@ public class JobsB
 {
     static readonly string[] Foes = { "Shooter", "Exploder", "Sweeper" }, Items = { "Ammo Item", "Grenade Item", "Health Item" };
 
-    static bool Has(List<string> screen, string start) { return screen.Any(l => l.StartsWith(start)); }
-
-    static bool Result(List<string> screen) { return Has(screen, "Text Result:"); }
+    static bool Result(List<string> screen) { return HostRun.Has(screen, "Text Result:"); }
 
     static string V(List<string> screen, string kindAndName) { return HostRun.Value(screen, kindAndName); }
 
@@ -28,7 +26,7 @@ public class JobsB
             Vector me = At(screen, "Player").Single();
             Func<IEnumerable<string>, Vector[]> near = names => names.SelectMany(n => At(screen, n + "(Clone)")).OrderBy(p => (p - me).Length).ToArray();
             // A health item waits until the player, holding fire, is hurt.
-            bool wait = collect && V(screen, "Slider Health") == "100/100" && Has(screen, "Object Health Item");
+            bool wait = collect && V(screen, "Slider Health") == "100/100" && HostRun.Has(screen, "Object Health Item");
             Vector[] foes = wait ? new Vector[0] : near(Foes), items = collect && !wait ? near(Items) : new Vector[0];
             List<string> commands = new List<string> { "up JoystickRight", "up JoystickLeft", "wait 0.2" };
             if (foes.Length > 0) commands.Insert(2, HostRun.Aim(foes[0] - me));
@@ -126,7 +124,7 @@ public class JobsB
         screen = Die(run, pace: true);                       // walking to and fro until the end
         Assert.Equal("Defeated", V(screen, "Text Result"));
         Assert.Contains("Sound: Player Death", screen);
-        Assert.False(Has(screen, "Slider Health") || Has(screen, "Button Next Level"));
+        Assert.False(HostRun.Has(screen, "Slider Health") || HostRun.Has(screen, "Button Next Level"));
         Vector at = At(screen, "Player").Single();
         Assert.Equal(at, At(run.Show("wait 1"), "Player").Single());     // the dead player stops
         Assert.Contains("Scenes: Main Menu", run.Show("axis Horizontal 0", "tap Main Menu", "wait 1"));
@@ -201,7 +199,7 @@ public class JobsB
         Assert.DoesNotContain("Button Continue", screen);
         screen = run.Show("wait 4.5");
         Assert.Contains("Button Continue", screen);
-        Assert.False(Has(screen, "Text Ad Message"));
+        Assert.False(HostRun.Has(screen, "Text Ad Message"));
         screen = run.Show("tap Continue", "wait 0.1");
         Assert.Equal(("Scenes: Arena 1", "100/100"), (screen[1], V(screen, "Slider Health")));
         Assert.False(Result(screen));
@@ -221,14 +219,14 @@ public class JobsB
             run.Fight();
             List<string> screen = run.Show("tap Endless", "wait 0.5");
             Assert.Equal(("Wave 1/", "Score 0"), (V(screen, "Text Wave"), V(screen, "Text Score")));
-            Assert.True(Has(screen, "Image Endless Wave: Infinity") && !Has(screen, "Text Monsters"));
+            Assert.True(HostRun.Has(screen, "Image Endless Wave: Infinity") && !HostRun.Has(screen, "Text Monsters"));
 
             Dictionary<string, string> scoreAt = new Dictionary<string, string>(), firstIn = new Dictionary<string, string>();
             Play(run, s =>
             {
                 string wave = V(s, "Text Wave");
                 if (!scoreAt.ContainsKey(wave)) scoreAt[wave] = V(s, "Text Score");
-                foreach (string foe in Foes.Where(f => Has(s, "Object " + f + "(Clone)") && !firstIn.ContainsKey(f))) firstIn[foe] = wave;
+                foreach (string foe in Foes.Where(f => HostRun.Has(s, "Object " + f + "(Clone)") && !firstIn.ContainsKey(f))) firstIn[foe] = wave;
                 return firstIn.Count == 3 || wave == "Wave 7/" || Result(s);
             });
             // 3 kills end wave 1, then the cap grows by 2 a wave: 12, 32, 60, 96 points (4 a kill).
@@ -250,7 +248,7 @@ public class JobsB
         List<string> before = run.Show("wait 0.5");
         List<string> screen = run.Show("tap Pause", "wait 1");
         Assert.Equal("Scenes: Arena 1 (paused)", screen[1]);
-        Assert.True(Has(screen, "Button Resume") && !Has(screen, "Button Throw"));
+        Assert.True(HostRun.Has(screen, "Button Resume") && !HostRun.Has(screen, "Button Throw"));
         Assert.Equal(At(before, "Shooter(Clone)"), At(screen, "Shooter(Clone)"));   // time stands still
         screen = run.Show("drag Volume -25 0", "up Volume");
         Assert.Equal(("Music: Arena 1 Music (volume 0.25)", "0.25/1"), (screen[2], V(screen, "Slider Volume")));
@@ -273,7 +271,7 @@ public class JobsB
         run.StartLevel();
         List<string> screen = run.Show("tap Slot 3", "drag JoystickRight 0 -50", "wait 3");
         Assert.Equal("2", V(screen, "Text Ammo 3"));
-        Assert.False(Has(screen, "Button Watch Ad For Ammo"));
+        Assert.False(HostRun.Has(screen, "Button Watch Ad For Ammo"));
         screen = run.Show("wait 2.5", "up JoystickRight");
         Assert.Equal("0", V(screen, "Text Ammo 3"));
         Assert.Contains("Button Watch Ad For Ammo", screen);
@@ -281,7 +279,7 @@ public class JobsB
         Assert.StartsWith("Loading Ad (4s)", V(screen, "Text Ad Message"));
         screen = run.Show("wait 4.5");
         Assert.Equal(("Scenes: Arena 1", "10"), (screen[1], V(screen, "Text Ammo 3")));   // refilled to its most
-        Assert.False(Has(screen, "Button Watch Ad For Ammo") || Has(screen, "Text Ad Message"));
+        Assert.False(HostRun.Has(screen, "Button Watch Ad For Ammo") || HostRun.Has(screen, "Text Ad Message"));
     }
 
     [Fact]
@@ -294,9 +292,9 @@ public class JobsB
         run.Fight();
         List<string> screen = run.Show("tap Next Level", "wait 1");
         Assert.Equal(("Scenes: End", "Music: End Music (volume 1.00)", "Thanks for playing!"), (screen[1], screen[2], V(screen, "Text End Message")));
-        Assert.True(Has(screen, "Button Skip") && !Has(screen, "Button Home"));
+        Assert.True(HostRun.Has(screen, "Button Skip") && !HostRun.Has(screen, "Button Home"));
         screen = run.Show("tap Skip", "wait 0.5");
-        Assert.True(Has(screen, "Button Home") && !Has(screen, "Button Skip"));
+        Assert.True(HostRun.Has(screen, "Button Home") && !HostRun.Has(screen, "Button Skip"));
         Assert.Equal("Scenes: Main Menu", run.Show("tap Home", "wait 1")[1]);
     }
 
@@ -311,7 +309,7 @@ public class JobsB
         Assert.DoesNotContain("Sound: Step", run.Show("up JoystickLeft", "wait 1"));
 
         screen = run.Fight();
-        Assert.False(Has(screen, "Music:"));                  // the results stop the music
+        Assert.False(HostRun.Has(screen, "Music:"));                  // the results stop the music
         Assert.Contains("Sound: Victory Jingle", screen);
         Assert.DoesNotContain("Sound: Victory Jingle", run.Show("wait 2.5"));   // a one-shot ends
         screen = run.Show("tap Next Level", "wait 1");
