@@ -80,8 +80,9 @@ public class LevelSelect : MonoBehaviour
         // Endless Mode when victory first level
         if (lvl.unlocked && lvl.infinite)
         {
-            // Handlers are added on every SetLevel call, so scrolling across such levels again can
-            // stack duplicate subscriptions.
+            // Each handler is removed before it is added, so browsing back never stacks a second copy.
+            infiniteModeButton.up -= LoadEndlessMode;
+            normalModeButton.up -= LoadLevel;
             infiniteModeButton.up += LoadEndlessMode;
             normalModeButton.up += LoadLevel;
 
@@ -96,12 +97,11 @@ public class LevelSelect : MonoBehaviour
             infiniteModeButton.gameObject.SetActive(false);
             normalModeButton.gameObject.SetActive(false);
 
-            // Removing LoadLevel from a locked level keeps the lockpad-covered button from
-            // starting the level.
+            // LoadLevel is removed first and added back only on an unlocked level, so the
+            // lockpad-covered button never starts a level and one tap loads it once.
+            buttonLevel.up -= LoadLevel;
             if (lvl.unlocked) 
                 buttonLevel.up += LoadLevel;
-            else 
-                buttonLevel.up -= LoadLevel;
         }
 
         //Lock level button

@@ -78,8 +78,8 @@ public class JobsA
             Assert.Contains("Text Level Title: The Yard", first.Show("tap Left"));
             s = first.Show("tap Right");
             Assert.True(s.Contains("Text Level Title: The Docks") && HostRun.Has(s, "Image Lockpad: Lockpad"));
+            Assert.Contains("Scenes: Level Select", first.Show("tap Level", "wait 1")); // locked, also after browsing back
             Assert.Contains("Text Level Title: The Docks", first.Show("tap Right"));
-            Assert.Contains("Scenes: Level Select", first.Show("tap Level", "wait 1")); // locked
             Assert.Contains("Scenes: Main Menu", first.Show("tap Main Menu", "wait 0.5"));
         }
         Prefs(folder, "int Arena%201score 120", "int Arena%201stars 2");
