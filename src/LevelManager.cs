@@ -74,7 +74,7 @@ public class LevelManager : Finder<LevelManager>
         SceneManager.ActiveLevel.SetInfinite(true);
         // Unlocks the next level; after the last level, end is set and there is no next to unlock.
         if (end == null)
-            SceneManager.level[next].Save(true, false, 0, 0);
+            SceneManager.level[next].SetUnlocked(true);
         gameplayUI.Result(true);
     }
     public void SetStars()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -137,6 +138,16 @@ public class GameRules
         manager.SetNextLevel();
         Assert.Equal(1, manager.next);
         Assert.Null(manager.end);
+        // a win unlocks the next level and keeps what that level had earned
+        SceneManager.level[1].Save(false, true, 3, 24);
+        Make<Wave>("Wave").SetInstance();
+        ResultUI results = Make<ResultUI>("Results").Set("message", Make<Text>("Message"));
+        foreach (string button in new[] { "skipButton", "continueButton", "endlessModeButton", "nextLevelButton" }) results.Set(button, Make<ButtonUI>(button));
+        manager.Set("gameplayUI", Hud().Set("mainPanel", Make<Image>("Panel").gameObject).Set("resultUI", results));
+        typeof(LevelManager).GetMethod("LevelComplete", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null);
+        SceneManager.level[1].LoadData();
+        Assert.True(SceneManager.level[1].unlocked && SceneManager.level[1].infinite);
+        Assert.Equal((3, 24), (SceneManager.level[1].stars, SceneManager.level[1].score));
         Load("Arena 2");
         manager.SetNextLevel();
         Assert.Same(SceneManager.Get("End"), manager.end);
