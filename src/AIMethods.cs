@@ -20,13 +20,13 @@ public class AIMethods : AIAnimator
         navigation = GetComponent<UnityEngine.AI.NavMeshAgent>();
         firearm = GetComponentInChildren<Firearm>();
         animManager.Initialize(GetComponentInChildren<Animator>());
+        sightRange = normalSightRange;
     }
 
     protected virtual void OnEnable()
     {
         player = Finder<LevelManager>.Get<Player>();
         aggro = !sweep;
-        sightRange = normalSightRange;
         aggroTimer.Set(0f);
     }
 

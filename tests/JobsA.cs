@@ -269,8 +269,13 @@ public class JobsA
         int n = -1;
         List<string> s = run.Hunt(x => HostRun.Has(x, "Object Sweeper(Clone)") && ++n > 12 && HostRun.Foes(x).Count == 1, "0.3", "Shooter", "Exploder").Last();
         Vector sweeper = Pos(s, "Sweeper(Clone)");
+        HashSet<string> facings = new HashSet<string>();
         for (int i = 0; i < 40 && (sweeper - Pos(s, "Player")).Length > 5.5; i++)
+        {
+            if ((sweeper - Pos(s, "Player")).Length > 7) facings.Add(Facing(s, "Sweeper(Clone)"));
             s = run.Show(HostRun.Aim(sweeper - Pos(s, "Player")).Replace("Right", "Left"), "wait 0.1");
+        }
+        Assert.Single(facings); // idle out of its narrow range
         s = run.Show("up JoystickLeft", "wait 3");
         Assert.True((Pos(s, "Sweeper(Clone)") - sweeper).Length < 0.01, "unhurt, it stays");
         Assert.NotEqual(Facing(s, "Sweeper(Clone)"), Facing(run.Show("wait 0.5"), "Sweeper(Clone)")); // and turns, looking around
