@@ -320,6 +320,7 @@ static class Arena
             .Set("throwLabel", Host.Label("Grenades", main)).Set("mainPanel", main.gameObject).Set("pausePanel", pausePanel)
             .Set("_ammoUI", ammo.GetComponent<AmmoUI>()).Set("resultUI", Results(c, canvas.GetComponent<GameplayUI>()))
             .Set("weaponSlot1", Slot(1, main)).Set("weaponSlot2", Slot(2, main)).Set("weaponSlot3", Slot(3, main));
+        foreach (ButtonUI button in canvas.GetComponentsInChildren<ButtonUI>(true)) button.Set("audioOnUp", Host.Sound("Click", 0.2f));
     }
 
     static T Stick<T>(string name, Transform parent, float x) where T : Joystick
@@ -344,8 +345,13 @@ static class Arena
     {
         GameObject panel = Host.UI("Results", parent, typeof(ResultUI));
         Transform r = panel.transform;
-        panel.Animate("Continue", 0f, a => ((ButtonUI)Host.Get(a.GetComponent<ResultUI>(), "continueButton")).gameObject.SetActive(true))
-            .updateMode = AnimatorUpdateMode.UnscaledTime;
+        // The results animator's clips show the Continue button after an ad, and Watch Ad only after a defeat.
+        Action<Animator> Shows(string button, bool on) { return a => ((ButtonUI)Host.Get(a.GetComponent<ResultUI>(), button)).gameObject.SetActive(on); }
+        panel.Animate("Continue", 0f, Shows("continueButton", true)).updateMode = AnimatorUpdateMode.UnscaledTime;
+        panel.Animate("Failed", 0f, Shows("watchAdbutton", true));
+        panel.Animate("Reset", 0f, Shows("watchAdbutton", false));
+        ButtonUI watchAd = Host.Button("Watch Ad", r);
+        watchAd.gameObject.SetActive(false);
         ResultUI result = panel.GetComponent<ResultUI>().Set("gameplayUI", gameplayUI)
             .Set("message", Host.Label("Result", r))
             .Set("victoryMessage", Host.Make<ResultUI.Message>(("text", "Victory!"), ("color", Color.yellow)))
@@ -356,7 +362,7 @@ static class Arena
             .Set("stars", Enumerable.Range(1, 3).Select(i => Host.Picture("Result Star " + i, r, "Star Outline")).ToArray())
             .Set("mainMenuButton", Host.Button("Main Menu", r)).Set("levelSelectButton", Host.Button("Level Select", r))
             .Set("retryButton", Host.Button("Retry", r)).Set("nextLevelButton", Host.Button("Next Level", r))
-            .Set("continueButton", Host.Button("Continue", r)).Set("watchAdbutton", Host.Button("Watch Ad", r))
+            .Set("continueButton", Host.Button("Continue", r)).Set("watchAdbutton", watchAd)
             .Set("endlessModeButton", Host.Button("Endless", r)).Set("skipButton", Host.Button("Skip", r))
             .Set("audioCompleted", Host.Sound("Victory Jingle", 2f)).Set("audioFailed", Host.Sound("Defeat Jingle", 2f));
         panel.SetActive(false);

@@ -142,6 +142,7 @@ public class JobsB
             .Select(line => frames.FindIndex(f => f.Any(l => l.StartsWith(line)))).ToArray();
         Assert.True(0 < at[0] && at[0] < at[1] && at[1] <= at[2] && at[2] < at[3], string.Join(", ", at));   // counted, then the stars one by one
         Assert.DoesNotContain("Button Skip", frames.Last());
+        Assert.DoesNotContain("Button Watch Ad", frames.Last());   // only a defeat offers it
 
         run.Send("tap Next Level", "wait 1");
         run.Fight();
@@ -193,6 +194,7 @@ public class JobsB
         using HostRun run = new HostRun();
         run.StartLevel();
         Die(run);
+        Assert.Contains("Button Watch Ad", run.Show("wait 1"));   // offered after a defeat, once counted
         List<string> screen = run.Show("tap Watch Ad", "wait 1");
         Assert.Equal("Scenes: Arena 1 (paused)", screen[1]);
         Assert.StartsWith("Loading Ad (4s)", V(screen, "Text Ad Message"));
@@ -206,6 +208,9 @@ public class JobsB
         Vector at = At(screen, "Player").Single();
         screen = run.Show("drag JoystickLeft 50 0", "wait 0.5");
         Assert.True(At(screen, "Player").Single().X < at.X - 1);   // moves again
+        run.Send("up JoystickLeft");
+        Assert.Equal("Victory!", V(run.Fight(), "Text Result"));
+        Assert.DoesNotContain("Button Watch Ad", run.Show("wait 3"));   // a win after a continue offers no ad
     }
 
     [Fact]
@@ -307,6 +312,8 @@ public class JobsB
         Assert.Equal("Music: Arena 1 Music (volume 1.00)", screen[2]);
         Assert.Contains("Sound: Step", run.Show("drag JoystickLeft 0 -50", "wait 0.5"));
         Assert.DoesNotContain("Sound: Step", run.Show("up JoystickLeft", "wait 1"));
+        Assert.Contains("Sound: Click", run.Show("tap Pause"));   // the HUD's buttons click
+        run.Send("tap Resume");
 
         screen = run.Fight();
         Assert.False(HostRun.Has(screen, "Music:"));                  // the results stop the music
