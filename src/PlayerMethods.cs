@@ -180,9 +180,9 @@ public class PlayerMethods : PlayerAnimator
     protected void Move()
     {
         Vector3 direction = gameplayCamera.DirectionXZ(axisLeft);
-        // Adding the wall normal cancels the part of the motion pointing into the wall, so the
-        // player slides along it; e.g. moving (1,0,0) into a wall with normal (-1,0,0) gives zero.
-        velocity = (direction + GetCollisionNormal(direction)) * speed;
+        // Projecting onto the wall's plane removes the part of the motion pointing into the wall, so
+        // the player slides along it; e.g. moving (1,0,0) into a wall with normal (-1,0,0) gives zero.
+        velocity = Vector3.ProjectOnPlane(direction, GetCollisionNormal(direction)) * speed;
     }
 
     protected void Rotate()

@@ -155,6 +155,9 @@ public class JobsA
         Assert.InRange(me.X, -5.5, -4.0); // the wall at x=-6 stops the walk toward -x
         Vector hand = Pos(s, "Handgun(Clone)") - me;
         Assert.True(Math.Abs(hand.X - 0.4) < 0.05 && Math.Abs(hand.Z - 0.5) < 0.05, "facing +z");
+        s = run.Show("axis Horizontal 0.5", "wait 0.5");  // a half push into the wall neither moves nor bounces the player
+        Assert.Equal(me.X, Pos(s, "Player").X);
+        Assert.Equal(me.X, Pos(run.Show("wait 0.1", "axis Horizontal 0"), "Player").X);
         s = run.Show("drag JoystickRight 50 0", "wait 0.2", "up JoystickRight");
         hand = Pos(s, "Handgun(Clone)") - Pos(s, "Player");
         Assert.True(Math.Abs(hand.X + 0.5) < 0.05 && Math.Abs(hand.Z - 0.4) < 0.05, "turned toward -x");

@@ -44,6 +44,11 @@ namespace UnityEngine
         }
 
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 normal)
+        {
+            float n = Dot(normal, normal);
+            return n < 1e-10f ? vector : vector - normal * (Dot(vector, normal) / n);
+        }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
