@@ -107,7 +107,7 @@ public class Firearm : Weapon {
     }
 
 	public void Shoot(float inaccuracy) {
-		if (coolingDown) return;
+		if (coolingDown || bullets == 0) return;
 
 		GameObject item = pool.Get<GameObject>();
 
@@ -132,6 +132,8 @@ public class Firearm : Weapon {
 		Audio.PlayOneShot_RandomPitch(position, audioAction);
 
 		coolDownTimer.Set(fireRate);
+		if (bullets < 0) return;
+		bullets = Mathf.Max(0, bullets - 1);
 	}
 
     public void AddAmmo( int value ) {

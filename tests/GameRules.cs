@@ -169,9 +169,12 @@ public class GameRules
         gun.Set("bullets", 1);
         gun.WeaponAction1(); gun.WeaponAction1();
         Assert.Equal((0, 1), (gun.Bullets, shots.Count));   // the empty gun does not fire
+        gun.Set("bullets", 1);
+        gun.Shoot(0.1f); gun.Shoot(0.1f);   // an enemy's spread shot
+        Assert.Equal((0, 2), (gun.Bullets, shots.Count));
         gun.Set("bullets", -1);
-        gun.WeaponAction1(); gun.WeaponAction1();
-        Assert.Equal((-1, 3), (gun.Bullets, shots.Count));
+        gun.WeaponAction1(); gun.Shoot(0.1f);
+        Assert.Equal((-1, 4), (gun.Bullets, shots.Count));
 
         Text label = Make<Text>("Grenade Count");
         Make<ThrowableWeapon>("Grenades").Set("amount", 2).Set("maxAmount", 3).Set("gameplayUI", Hud().Set("throwLabel", label)).Add(5);
