@@ -31,7 +31,7 @@ public class ProjectileRay : Projectile, IProjectile {
 
     void Update()
     {
-        if(Time.frameCount > frame)
+        if(Time.frameCount > frame && collider.enabled)
             UnsetCollision();
     }
 

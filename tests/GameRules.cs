@@ -155,6 +155,23 @@ public class GameRules
     }
 
     [Fact]
+    public void ARayFadesOutOnceFired()
+    {
+        Engine.Reset();
+        GameObject ray = new GameObject("Ray");
+        ray.SetActive(false);
+        LineRenderer line = ray.AddComponent<LineRenderer>();
+        ProjectileRay shot = ray.AddComponent<ProjectileRay>().Set("collider", ray.AddComponent<BoxCollider>()).Set("line", line)
+            .Set("startColor", Color.yellow).Set("endColor", Color.yellow);
+        ray.SetActive(true);
+        shot.Fire(Vector3.zero, Vector3.forward, 10, 20, 0);
+        Engine.Run(1);
+        Assert.InRange(line.startColor.a, 0.45f, 0.55f);   // half a second's fade is left
+        Engine.Run(1.1f);
+        Assert.False(ray.activeSelf);
+    }
+
+    [Fact]
     public void WeaponStocksAreCappedAndNegativeAmmoIsUnlimited()
     {
         Engine.Reset();
