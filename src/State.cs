@@ -47,6 +47,8 @@ public class State {
 	/// Pauses or unpauses the state.
 	/// </summary>
 	public void Pause(bool value) {
+		pause = value;
+
 		if (onPause == null)
 			return;
 

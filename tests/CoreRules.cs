@@ -39,8 +39,8 @@ public class CoreRules
             Engine.Frame();
             pause(true); Engine.Frame();
             pause(false); Engine.Frame();
-            b.pause = true; Engine.Frame();  // a paused state still checks its condition
-            Assert.Equal(m is StateMachine ? "uBcBpBrBuBcBcB" : "uBcBuBcBcB", log);
+            b.Pause(true); Engine.Frame();  // a paused state still checks its condition
+            Assert.Equal(m is StateMachine ? "uBcBpBrBuBcBpBcB" : "uBcBuBcBpBcB", log);
         }
     }
 
