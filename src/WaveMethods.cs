@@ -58,7 +58,7 @@ public class WaveMethods : WavePool {
 
         // A refused spawn does not reset the timer, so the next update tries again with another
         // random spawner.
-        if (!Spawn(ai.gameObject)) {
+        if (!ai || !Spawn(ai.gameObject)) {
             return;
         }
 
@@ -79,7 +79,7 @@ public class WaveMethods : WavePool {
         activeEnemies = waveEndlessValue.enemies[type];
 
         AI ai = Component<AI>(activeEnemies.type);
-        if (!Spawn(ai.gameObject)) return;
+        if (!ai || !Spawn(ai.gameObject)) return;
 
         activeAIs.Add(ai);
         spawned++;

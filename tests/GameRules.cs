@@ -85,6 +85,18 @@ public class GameRules
     }
 
     [Fact]
+    public void WavesSpawnNothingWhileThePoolHasNoEnemyFree()
+    {
+        Engine.Reset();
+        WaveValue first = new WaveValue().Set("_max", 5).Set("_enemies", new[] { Enemies(2) });
+        Wave wave = Make<Wave>("Wave").Set("value", new WavePoolValue[0]).Set("timer", new Timer()).Set("activeWave", first)
+            .Set("waveEndlessValue", new WaveEndlessValue().Set("_max", 5).Set("_enemies", new[] { Enemies(0) }));
+        foreach (string spawn in new[] { "SpawnNormal", "SpawnEndless" })
+            typeof(WaveMethods).GetMethod(spawn, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(wave, null);
+        Assert.Equal(2, first.Remaining);
+    }
+
+    [Fact]
     public void LevelKeysAndSave()
     {
         Assets();
