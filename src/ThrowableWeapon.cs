@@ -62,19 +62,19 @@ public class ThrowableWeapon : Weapon {
         Throw();
     }
 
-    void InternalThrow() {
+    bool InternalThrow() {
         if (coolingDown)
-            return;
+            return false;
 
         GameObject instance = pool.Get<GameObject>();
 
         if (!instance)
-            return;
+            return false;
 
         IProjectileGravity projectile = instance.GetComponent<IProjectileGravity>();
 
         if (projectile == null)
-            return;
+            return false;
 
         instance.SetActive(true);
         // Thrown from the weapon's position along its forward axis.
@@ -84,13 +84,15 @@ public class ThrowableWeapon : Weapon {
             Audio.PlayOneShot_RandomPitch(position, audioAction);
 
         coolDownTimer.Set(coolDownTime);
+        return true;
     }
 
     void Throw() {
         if (amount == 0 || coolingDown)
             return;
 
-        InternalThrow();
+        if (!InternalThrow())
+            return;
         // Max keeps the stock from going below zero.
         amount = Mathf.Max(amount - 1, 0);
         gameplayUI.ThrowLabel = amount;

@@ -206,7 +206,11 @@ public class GameRules
         Assert.Equal((-1, 4), (gun.Bullets, shots.Count));
 
         Text label = Make<Text>("Grenade Count");
-        Make<ThrowableWeapon>("Grenades").Set("amount", 2).Set("maxAmount", 3).Set("gameplayUI", Hud().Set("throwLabel", label)).Add(5);
+        ThrowableWeapon grenades = Make<ThrowableWeapon>("Grenades").Set("amount", 2).Set("maxAmount", 3).Set("gameplayUI", Hud().Set("throwLabel", label));
+        grenades.Add(5);
+        Assert.Equal("3", label.text);
+        grenades.Set("pool", new PoolValue().Set("value", new List<GameObject>())).WeaponAction1();   // no grenade free: none is spent
+        grenades.Add(0);
         Assert.Equal("3", label.text);
     }
 
