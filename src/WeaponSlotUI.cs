@@ -38,11 +38,11 @@ public class WeaponSlotUI {
     
     public void Set(Weapon weapon, bool active = false) {
         _weapon = weapon;
+        _firearm = _weapon as Firearm;
 
         if (null == weapon)
             _icon.gameObject.SetActive(false);
         else {
-            _firearm = _weapon as Firearm;
             _icon.gameObject.SetActive(true);
             _icon.sprite = _weapon ? weapon.icon : null;
         }

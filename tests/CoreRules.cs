@@ -138,7 +138,7 @@ public class CoreRules
     }
 
     [Fact]
-    public void WeaponSlotsClampTheIndex()
+    public void WeaponSlotsClampTheIndexAndShowOnlyAFirearmsAmmo()
     {
         Engine.Reset();
         GameObject[] rings = new GameObject[3];
@@ -156,6 +156,13 @@ public class CoreRules
         manager.SetActive(-4);
         Assert.Equal(0, manager.index);
         Assert.True(rings[0].activeSelf && !rings[2].activeSelf);
+
+        Text ammo = new GameObject("ammo").AddComponent<Text>();
+        slots[0].Set("_icon", new GameObject("icon").AddComponent<Image>()).Set("_indicator", ammo);
+        slots[0].Set(Engine.Prefab(() => new GameObject("Gun").AddComponent<Firearm>()));
+        Assert.True(ammo.gameObject.activeSelf);
+        slots[0].Set(null);   // an emptied slot shows no ammo
+        Assert.False(ammo.gameObject.activeSelf);
     }
 
     [Fact]
