@@ -10,7 +10,7 @@ public struct ItemDrop
     public ItemType type;
     public bool Spawn()
     {
-        // Range(0,100) gives 0..99, so 0 still gives a 1% chance and 99 or more always spawns.
-        return Random.Range(min, max) <= probablity ? true : false;
+        // Range(0,100) gives 0..99, so 0 never spawns and 100 always does.
+        return Random.Range(min, max) < probablity ? true : false;
     }
 }
