@@ -62,10 +62,10 @@ public class ProjectileKinematic : Projectile, IProjectile {
     public void Fire(Vector3 start, Vector3 direction, int damage, float range, LayerMask layer) {
         this.damage = damage;
         this.direction = direction;
-        // The start point is pushed half the collider's depth along forward.
-        position = start + transform.forward * (col.bounds.size.z * 0.5f);
         transform.rotation = Quaternion.identity;
         transform.LookAt(transform.TransformPoint(direction), Vector3.up);
+        // The start point is pushed half the collider's depth along the new forward.
+        position = start + transform.forward * (col.bounds.size.z * 0.5f);
 
         // Lifetime is range divided by speed. For example, range 50 at speed 25 gives 2 s.
         lifeTime = Time.time + range / speed;
