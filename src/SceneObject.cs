@@ -75,7 +75,7 @@ public class SceneObject {
 			LoadingUI.LoadScene(operation);
 		}
 		else {
-			UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(_name, LoadSceneMode.Additive);
+			UnityEngine.SceneManagement.SceneManager.LoadScene(_name, LoadSceneMode.Additive);
         }
 	}
 
