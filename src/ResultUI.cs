@@ -266,6 +266,13 @@ public class ResultUI : MonoBehaviour
         kills.text = string.Format("Kills: {0}", levelManager.kills.ToString());
         score.text = string.Format("Score: {0}", levelManager.score.ToString());
 
+        if (levelManager.NewBest())
+        {
+            score.color = Color.yellow;
+            score.text = string.Format("New Best: {0}", levelManager.score);
+            score.transform.DOShakeScale(animationTime);
+        }
+
         if (levelCompleted)
         {
             for (int i = 0; i < levelManager.stars; i++)
@@ -274,7 +281,7 @@ public class ResultUI : MonoBehaviour
                 stars[i].transform.DOShakeScale(animationTime);
             }
 
-            endlessModeButton.gameObject.SetActive(true);
+            endlessModeButton.gameObject.SetActive(!wave.Endless);
             endlessModeButton.transform.DOShakeScale(animationTime);
 
             SceneManager.ActiveLevel.SetInfinite(true);

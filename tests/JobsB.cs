@@ -147,7 +147,7 @@ public class JobsB
         run.Send("tap Next Level", "wait 1");
         run.Fight();
         screen = run.Show("tap Skip");                       // at once the end: counts and stars
-        Assert.Equal(("Kills: 6", "Score: 24"), (V(screen, "Text Kills"), V(screen, "Text Result Score")));
+        Assert.Equal(("Kills: 6", "New Best: 24"), (V(screen, "Text Kills"), V(screen, "Text Result Score")));
         Assert.Contains("Image Result Star 3: Star fill 1.00 alpha 1.00", screen);
         Assert.DoesNotContain("Button Skip", screen);
 
