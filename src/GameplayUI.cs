@@ -118,13 +118,13 @@ public class GameplayUI : FinderUI {
 		// The result panel starts hidden every time this UI is enabled.
 		resultUI.gameObject.SetActive(false);
 
-		pausebutton.up += () => Pause(true);
-		resumeButton.up += () => Pause(false);
+		pausebutton.up += PauseOn;
+		resumeButton.up += PauseOff;
 	}
 
 	void OnDisable() {
-		pausebutton.up -= () => Pause(true);
-		resumeButton.up -= () => Pause(false);
+		pausebutton.up -= PauseOn;
+		resumeButton.up -= PauseOff;
 	}
 
 	void OnDestroy() {
@@ -160,6 +160,9 @@ public class GameplayUI : FinderUI {
 		mainPanel.SetActive(!Game.pause);
 		pausePanel.SetActive(Game.pause);
 	}
+
+	private void PauseOn() { Pause(true); }
+	private void PauseOff() { Pause(false); }
 
 	public void Result(bool levelCompleted) {
 		mainPanel.SetActive(false);
