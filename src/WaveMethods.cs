@@ -91,7 +91,7 @@ public class WaveMethods : WavePool {
             if( activeAIs[ i ].gameObject.activeSelf ) {
                 continue;
             }
-            activeAIs.RemoveAt( i );
+            activeAIs.RemoveAt( i-- );
         }
     }
 
