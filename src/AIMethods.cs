@@ -80,7 +80,7 @@ public class AIMethods : AIAnimator
             {
                 item.transform.position = position;
                 item.gameObject.SetActive(true);
-                levelManager.ItemDroped();
+                levelManager.ItemDropped();
             }
             return;
         }

@@ -16,7 +16,7 @@ public class Game : Singleton<Game>
     /// <summary>
     /// Asked of the ad SDK every time it is read, not cached.
     /// </summary>
-    public static bool RewardedAdRedy { get { return IronSource.Agent.isRewardedVideoAvailable(); } }
+    public static bool RewardedAdReady { get { return IronSource.Agent.isRewardedVideoAvailable(); } }
     private static readonly string tutorialKey = "tutorialKey";
     public static bool tutorial
     {
@@ -112,7 +112,7 @@ public class Game : Singleton<Game>
         pause = false;
         // Saved data is checked against the version before anything reads preferences.
         Initialize();
-        InitializedAds();
+        InitializeAds();
         SetInstance();
         sceneManager.SetInstance();
         GameObject screen = Instantiate(loadingScreen) as GameObject;
@@ -197,7 +197,7 @@ public class Game : Singleton<Game>
 
     // Ads
 
-    private void InitializedAds()
+    private void InitializeAds()
     {
         IronSource.Agent.init(ironSourceAppKey);
         IronSource.Agent.loadInterstitial();

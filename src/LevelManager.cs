@@ -119,7 +119,7 @@ public class LevelManager : Finder<LevelManager>
         }
         next = i;
     }
-    public void ItemDroped()
+    public void ItemDropped()
     {
         itemDropTimer.Set(itemDropInterval);
     }

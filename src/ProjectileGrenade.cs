@@ -18,7 +18,7 @@ public class ProjectileGrenade : Projectile, IProjectileGravity {
         set { physics.velocity = value; }
     }
 
-    public Vector3 angulrVelocity {
+    public Vector3 angularVelocity {
         get { return physics.angularVelocity; }
         set { physics.angularVelocity = value; }
     }
@@ -28,7 +28,7 @@ public class ProjectileGrenade : Projectile, IProjectileGravity {
     /// </summary>
     protected virtual void OnEnable() {
         velocity = Vector3.zero;
-        angulrVelocity = Vector3.zero;
+        angularVelocity = Vector3.zero;
     }
 
     public void Fire(Vector3 start, Transform origin, LayerMask layer) {

@@ -352,12 +352,12 @@ public class ResultUI : MonoBehaviour
 
     void MainMenu()
     {
-        InternatlMainMenu();
+        InternalMainMenu();
     }
 
-    void InternatlMainMenu()
+    void InternalMainMenu()
     {
-        Game.onAdPlayed -= InternatlMainMenu;
+        Game.onAdPlayed -= InternalMainMenu;
 
         SceneManager.MainMenu.LoadScene(true);
     }
