@@ -181,7 +181,7 @@ public class AIStateMachine : AIMethods
 
             },
             onCondition = delegate(){
-                // Check if enemu lost sight of player :
+                // Check if enemy lost sight of player :
                 Add(sweepState, !aggro && sweep);
 
                 // Checks if enemy currently sees the player :
@@ -314,7 +314,7 @@ public class AIStateMachine : AIMethods
 
             },
             onCondition = delegate(){
-                // Check if enemu lost sight of player :
+                // Check if enemy lost sight of player :
                 Add(sweepState, !aggro);
 
                 // Checks if enemy currently sees the player :
@@ -361,7 +361,7 @@ public class AIStateMachine : AIMethods
             SpawnLimbExplosion();
 
             // A self-destruct counts toward the wave but not toward LevelManager.AddKill.
-            var wave = (Singleton<WaveProperties>.I as Wave);
+            var wave = Singleton<WaveProperties>.I as Wave;
             wave.AddKill();
 
             Clear();
@@ -382,15 +382,15 @@ public class AIStateMachine : AIMethods
 
         state.onEnter = delegate(){
             // Every death shakes the root camera.
-            var levelManager = Finder<LevelManager>.Get<RootCamera>();
-            levelManager.Shake();
+            var rootCamera = Finder<LevelManager>.Get<RootCamera>();
+            rootCamera.Shake();
             Audio.PlayOneShot_RandomPitch(position, audioDeathClip);
 
-            var em = (Finder<LevelManager>.instance as LevelManager);
-            em.AddKill(_type);
+            var levelManager = Finder<LevelManager>.instance as LevelManager;
+            levelManager.AddKill(_type);
 
-            Wave w = (Singleton<WaveProperties>.I as Wave);
-            w.AddKill();
+            Wave wave = Singleton<WaveProperties>.I as Wave;
+            wave.AddKill();
 
             // The enemy is deactivated before items and limbs are spawned at its position.
             gameObject.SetActive(false);

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class Joystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
 {
-    Vector3 offset, spBottom;
+    Vector3 offset, bottomStart;
 
     [SerializeField]
     float distance = 2;
@@ -41,7 +41,7 @@ public class Joystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
 
     public virtual void OnPointerUp(PointerEventData data)
     {
-        bottom.position = spBottom;
+        bottom.position = bottomStart;
         top.localPosition = Vector3.zero;
 
         UpdateValue(top.localPosition);
@@ -62,7 +62,7 @@ public class Joystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         Axis = Vector3.zero;
         
         // Stores the resting base position so OnPointerUp can return a floated stick to it.
-        spBottom = bottom.transform.position;
+        bottomStart = bottom.transform.position;
     }
 
     public void UpdateValue(Vector3 value)

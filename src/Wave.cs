@@ -235,7 +235,7 @@ public class Wave : WaveMethods {
     }
     #endregion
 
-    #region IncrementActiveWave
+    #region IncrementEndless
 
     private void Awake_IncrementEndless() {
         incrementEndless = new State("IncrementInfinite");
