@@ -94,8 +94,7 @@ public class Finder<F> : MonoBehaviour where F : Component
         {
             return null;
         }
-        Component component = gameObject.GetComponent<T>();
-        return component as T;
+        return gameObject.GetComponent<T>();
     }
 }
 

@@ -115,7 +115,7 @@ public class Game : Singleton<Game>
         InitializeAds();
         SetInstance();
         sceneManager.SetInstance();
-        GameObject screen = Instantiate(loadingScreen) as GameObject;
+        GameObject screen = Instantiate(loadingScreen);
         screen.name = screen.name.Replace("(Clone)", string.Empty);
         // Kept alive across scenes so music and ad state continue between levels.
         DontDestroyOnLoad(gameObject);

@@ -11,6 +11,6 @@ public struct ItemDrop
     public bool Spawn()
     {
         // Range(0,100) gives 0..99, so 0 never spawns and 100 always does.
-        return Random.Range(min, max) < probablity ? true : false;
+        return Random.Range(min, max) < probablity;
     }
 }

@@ -51,7 +51,7 @@ public class LevelEssentials : ScriptableObject
 
         public bool Spawn(Transform parent)
         {
-            GameObject gameObject = Instantiate(_gameObject) as GameObject;
+            GameObject gameObject = Instantiate(_gameObject);
             // The instance is checked for null before use so a failed spawn reports false.
             if (null == gameObject)
             {

@@ -170,11 +170,7 @@ public class PlayerMethods : PlayerAnimator
 
     protected Vector3 GetRightAxis()
     {
-        Vector3 result = Vector3.zero;
-
-        result = rJoystick.Axis;
-
-        return result;
+        return rJoystick.Axis;
     }
 
     protected void Move()
@@ -207,9 +203,9 @@ public class PlayerMethods : PlayerAnimator
         RaycastHit hit;
         // Box 0.5 wide and 2 tall, centred one unit above the feet, probing 0.5 ahead against
         // walls only, ignoring triggers.
-        Vector3 _halfExtents = new Vector3(0.25f, 1, 0.25f);
+        Vector3 halfExtents = new Vector3(0.25f, 1, 0.25f);
 
-        Physics.BoxCast(center, _halfExtents, direction, out hit, Quaternion.identity, 0.5f, wallLayer, QueryTriggerInteraction.Ignore);
+        Physics.BoxCast(center, halfExtents, direction, out hit, Quaternion.identity, 0.5f, wallLayer, QueryTriggerInteraction.Ignore);
 
         return hit;
     }

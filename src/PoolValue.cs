@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [System.Serializable]
-public partial class PoolValue {
+public class PoolValue {
     private Transform _transform;
     public bool expand;
     public int amount;

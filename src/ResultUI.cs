@@ -111,7 +111,7 @@ public class ResultUI : MonoBehaviour
         continueButton.gameObject.SetActive(false);
         wave = Singleton<WaveProperties>.I as Wave;
         // Endless shows only for infinite levels not already in endless waves.
-        bool active = (!SceneManager.ActiveLevel.infinite || wave.Endless) ? false:true;
+        bool active = SceneManager.ActiveLevel.infinite && !wave.Endless;
 
         endlessModeButton.gameObject.SetActive(active);
 

@@ -44,36 +44,30 @@ public class Ring {
 	/// </summary>
 	public void OnValidate()
 	{
-		float n = Mathf.Max(0, outter);
-		outter = n;
+		outter = Mathf.Max(0, outter);
 		float limitInner = Mathf.Min(inner, outter);
-		float n2 = Mathf.Max(0, limitInner);
-		inner = n2;
+		inner = Mathf.Max(0, limitInner);
 	}
 
 	public void Restrain(bool outside, Ring other)
 	{
-		float limitOutter = 0, n = 0;
-		float limitInner = 0, n2 = 0;
+		float limitOutter = 0;
+		float limitInner = 0;
 
 		// Inside: this ring is shrunk to fit within the other's inner radius.
 		if (!outside)
 		{
 			limitOutter = Mathf.Min(outter, other.inner);
-			n = Mathf.Max(0, limitOutter);
-			outter = n;
+			outter = Mathf.Max(0, limitOutter);
 			limitInner = Mathf.Min(inner, outter);
-			n2 = Mathf.Max(0, limitInner);
-			inner = n2;
+			inner = Mathf.Max(0, limitInner);
 		}
 		else
 		{
-			n = Mathf.Max(other.outter, outter);
-			outter = n;
+			outter = Mathf.Max(other.outter, outter);
 			limitInner = Mathf.Min(inner, outter);
 			// Outside: inner is kept at or beyond the other ring's outter.
-			n2 = Mathf.Max(other.outter, limitInner);
-			inner = n2;
+			inner = Mathf.Max(other.outter, limitInner);
 		}
 	}
 

@@ -69,7 +69,7 @@ public class WavePool : WaveProperties
 #region WavePoolValue
 
 [Serializable]
-public partial class WavePoolValue {
+public class WavePoolValue {
 
     #region Variables
 

@@ -47,7 +47,7 @@ public class WaveProperties : SingletonStateMachine<WaveProperties> {
     /// Lets data saved under the field name waveInfiniteValue load into this field.
     /// </summary>
     [SerializeField]
-    [FormerlySerializedAsAttribute("waveInfiniteValue")]
+    [FormerlySerializedAs("waveInfiniteValue")]
     protected WaveEndlessValue  waveEndlessValue = new WaveEndlessValue();
 
     #endregion
