@@ -19,7 +19,7 @@ public class Item : MonoBehaviour
     {
         // Only the object tagged Player collects items; any other contact leaves the item in
         // place.
-        if(!o.CompareTag("Player"))
+        if(!o.CompareTag(Tags.Player))
         {
             return;
         }
@@ -40,7 +40,7 @@ public class Item : MonoBehaviour
     }
     private void Ammo()
     {
-        Player player = Finder<LevelManager>.Get<Player>("Player");
+        Player player = Finder<LevelManager>.Get<Player>(Tags.Player);
         SpawnText(player.position, "Ammo");
         // The text is shown before the slot checks, so the pickup is announced even if nothing is
         // added.
@@ -64,7 +64,7 @@ public class Item : MonoBehaviour
     }
     private void ThrowableAmmo()
     {
-        Player player = Finder<LevelManager>.Get<Player>("Player");
+        Player player = Finder<LevelManager>.Get<Player>(Tags.Player);
         SpawnText(player.position, "Grenade");
         if(null == player.ThrowableSlot)
         {
@@ -74,7 +74,7 @@ public class Item : MonoBehaviour
     }
     private void Health()
     {
-        Player player = Finder<LevelManager>.Get<Player>("Player");
+        Player player = Finder<LevelManager>.Get<Player>(Tags.Player);
         player.AddHealth(amount);
         SpawnText(player.position, "HP");
     }

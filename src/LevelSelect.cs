@@ -155,6 +155,6 @@ public class LevelSelect : MonoBehaviour
 
     void MainMenu() 
     {
-        SceneManager.Load("Main Menu", true);
+        SceneManager.Load(SceneManager.MainMenuName, true);
     }
 }

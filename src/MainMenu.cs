@@ -44,6 +44,6 @@ public class MainMenu : MonoBehaviour
 
     void LoadLevelSelect()
     {
-        SceneManager.Load("Level Select", true);
+        SceneManager.Load(SceneManager.LevelSelectName, true);
     }
 }

@@ -31,7 +31,7 @@ public class PauseUI : MonoBehaviour
 
     void LevelSelect()
     {
-        SceneManager.Load("Level Select", true);
+        SceneManager.Load(SceneManager.LevelSelectName, true);
         // Unpausing after the load call means the new scene does not start paused.
         Game.pause = false;
     }
@@ -39,7 +39,7 @@ public class PauseUI : MonoBehaviour
     
     void MainMenu()
     {
-        SceneManager.Load("Main Menu", true);
+        SceneManager.Load(SceneManager.MainMenuName, true);
         Game.pause = false;
     }
 

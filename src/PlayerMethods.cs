@@ -9,10 +9,10 @@ public class PlayerMethods : PlayerAnimator
 {
     protected void Initialize()
     {
-        lJoystick = Finder<FinderUI>.Get<Joystick>("JoystickLeft");
-        rJoystick = Finder<FinderUI>.Get<JoystickButton>("JoystickRight");
-        throwButton = Finder<FinderUI>.Get<ButtonUI>("ThrowButton");
-        healthSlider = Finder<FinderUI>.Get<Slider>("PlayerHealthSlider");
+        lJoystick = Finder<FinderUI>.Get<Joystick>(Tags.JoystickLeft);
+        rJoystick = Finder<FinderUI>.Get<JoystickButton>(Tags.JoystickRight);
+        throwButton = Finder<FinderUI>.Get<ButtonUI>(Tags.ThrowButton);
+        healthSlider = Finder<FinderUI>.Get<Slider>(Tags.PlayerHealthSlider);
 
         rJoystick.onPress += Shoot;
         throwButton.down += Throw;

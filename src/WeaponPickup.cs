@@ -12,7 +12,7 @@ public class WeaponPickup : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider o) {
-        if (!o.CompareTag("Player"))
+        if (!o.CompareTag(Tags.Player))
             return;
 
         // Assumes every Player-tagged collider carries a Player component.
