@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 1 to 13 of ../shared/jobs.md, each played through the example host as a user would.</summary>
+/// <summary>The game's jobs from start to enemy fights, each played through the example host as a user would.</summary>
 public class JobsA
 {
     const string Full = " fill 1.00 alpha 1.00";

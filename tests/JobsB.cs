@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 14 to 26 of jobs.md, each played through the example host as a user would.</summary>
+/// <summary>The game's jobs from enemy deaths to the helpers, each played through the example host as a user would.</summary>
 public class JobsB
 {
     static readonly string[] Foes = { "Shooter", "Exploder", "Sweeper" }, Items = { "Ammo Item", "Grenade Item", "Health Item" };
@@ -48,7 +48,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job14_EnemiesDie()
+    public void EnemiesDie()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -66,7 +66,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job15_PickUpItems()
+    public void PickUpItems()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -95,7 +95,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job16_CratesAndBarrels()
+    public void CratesAndBarrels()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -112,7 +112,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job17_PlayerHurtAndDeath()
+    public void PlayerHurtAndDeath()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -131,7 +131,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job18_Results()
+    public void Results()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -160,7 +160,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job19_AfterTheResults()
+    public void AfterTheResults()
     {
         string folder;
         using (HostRun run = new HostRun())
@@ -189,7 +189,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job20_ContinueAfterDeath()
+    public void ContinueAfterDeath()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -214,7 +214,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job21_EndlessMode()
+    public void EndlessMode()
     {
         string folder;
         using (HostRun run = new HostRun())
@@ -246,7 +246,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job22_Pause()
+    public void Pause()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -270,7 +270,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job23_OutOfAmmo()
+    public void OutOfAmmo()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -288,7 +288,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job24_EndScreen()
+    public void EndScreen()
     {
         using HostRun run = new HostRun();
         run.StartLevel();
@@ -304,7 +304,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job25_MusicAndSounds()
+    public void MusicAndSounds()
     {
         using HostRun run = new HostRun();
         Assert.Equal("Music: Menu Music (volume 1.00)", run.Show()[2]);
@@ -324,7 +324,7 @@ public class JobsB
     }
 
     [Fact]
-    public void Job26_HelpersForOtherCode()
+    public void HelpersForOtherCode()
     {
         using HostRun run = new HostRun();
         Assert.Contains("? no active object named 'EventSystem'", run.Send("up EventSystem"));
