@@ -79,7 +79,7 @@ public class Game : Singleton<Game>
     }
     private Timer timer = new Timer ();
     private static float _time;
-    public static float time
+    public static float timeScale
     {
         get
         {
